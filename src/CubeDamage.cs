@@ -167,7 +167,9 @@ public class CubeDamage : MonoBehaviour {
 
     public void destroyCube()
     {
-        // If the player stands on this block, it must start falling before the block is gone.
+        // If the player stands on this block, it must start falling before the block is gone;
+        // disabling it stops its own Update from grounding the player again this frame.
+        enabled = false;
         if (GameControl.controlRef.inGame.Player.position.x == cube.position.x)
         {
             if (GameControl.controlRef.inGame.Player.position.y == cube.position.y + 1)

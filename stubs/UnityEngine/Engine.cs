@@ -68,6 +68,7 @@ namespace UnityEngine
             routines.RemoveAll(r => r.done || r.owner.gameObject.destroyed);
             if (quitting)
             {
+                quitting = false;
                 Broadcast("OnApplicationQuit");
                 ended = true;
             }
@@ -132,7 +133,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour behaviour in Behaviours())
             {
-                if (behaviour.started || message == "OnApplicationQuit")
+                if (behaviour.started && behaviour.enabled || message == "OnApplicationQuit")
                 {
                     Send(behaviour, message);
                 }
@@ -207,7 +208,7 @@ namespace UnityEngine
         {
             get
             {
-                dataPath = dataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BlockGame");
+                dataPath = dataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "BlockGame");
                 Directory.CreateDirectory(dataPath);
                 return dataPath;
             }

@@ -172,6 +172,11 @@ namespace UnityEngine
         internal bool started;
 
         /// <summary>
+        /// A disabled behaviour gets no Update or LateUpdate.
+        /// </summary>
+        public bool enabled { get; set; } = true;
+
+        /// <summary>
         /// Runs the routine at once up to its first yield; the frame loop resumes it.
         /// </summary>
         public void StartCoroutine(IEnumerator routine)
