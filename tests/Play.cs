@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -41,5 +42,20 @@ static class Play
     public static GameObject At(string tag, Vector3 cell)
     {
         return Tagged(tag).FirstOrDefault(o => o.transform.position == cell);
+    }
+
+    /// <summary>
+    /// Moves one of the spare blocks to a cell.
+    /// </summary>
+    public static Transform Put(Vector3 cell)
+    {
+        Transform block = Tagged("delete").First(o => o.transform.position.x > Game.home.x + 1).transform;
+        block.position = cell;
+        return block;
+    }
+
+    public static string Tap(Vector3 cell)
+    {
+        return Host.Do(FormattableString.Invariant($"tap {cell.x} {cell.y} {cell.z}"));
     }
 }
