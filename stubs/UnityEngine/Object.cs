@@ -81,11 +81,6 @@ namespace UnityEngine
             return Engine.objects.Where(o => o.tag == tag).ToArray();
         }
 
-        internal override Object Clone(Vector3? position, Quaternion rotation)
-        {
-            return CloneTree(position, rotation)[this];
-        }
-
         /// <summary>
         /// Copies this object, its components and children into the scene; fields that pointed
         /// into the original point into the copy. Awake runs on the copy at once.
