@@ -134,12 +134,15 @@ public class CubeLoader : MonoBehaviour {
         rightB.interactable = true;
         goalB.GetComponent<CubeDamage>().fall = true;
         // Each step waits half of dropWait before and after moving, so one unit takes a full
-        // dropWait.
-        while (goalB.GetComponent<CubeDamage>().fall)
+        // dropWait. A block tapped away or landed inside another is gone and ends the drop.
+        while (goalB != null && goalB.GetComponent<CubeDamage>().fall)
         {
             yield return new WaitForSeconds(dropWait*.5f);
             GameObject[] respawns = GameObject.FindGameObjectsWithTag("delete");
-            goalB.GetComponent<CubeDamage>().Fall(respawns);
+            if (goalB != null)
+            {
+                goalB.GetComponent<CubeDamage>().Fall(respawns);
+            }
             if (drop)
             {
                 dropWait = .00005f;
@@ -147,7 +150,10 @@ public class CubeLoader : MonoBehaviour {
             yield return new WaitForSeconds(dropWait*.5f);
         }
         // Once landed it counts as a resting block that later drops stop on.
-        goalB.tag = "delete";
+        if (goalB != null)
+        {
+            goalB.tag = "delete";
+        }
         leftB.interactable = false;
         rightB.interactable = false;
         dropping = false;

@@ -220,15 +220,19 @@ public class CubeRoller : MonoBehaviour {
     IEnumerator Fall()
     {
         bool stop = false;
-        // At or below y 0, or on home, the player is reset to home after one extra wait and the
-        // loader's dropping flag is cleared.
+        // At or below y 0, or on home, the player is reset to home after one extra wait; the
+        // loader's dropping flag is cleared only once its block is gone, as a falling block ends
+        // its own drop.
         if (ball.position.y <= 0 || ball.transform.position == GameControl.controlRef.inGame.home)
         {
             yield return new WaitForSeconds(dropWait);
             ball.position = GameControl.controlRef.inGame.home;
             stop = true;
             GameControl.controlRef.distance = (int)ball.transform.position.x;
-            GameControl.controlRef.controlRefLoader.dropping = false;
+            if (GameControl.controlRef.controlRefLoader.goalB == null)
+            {
+                GameControl.controlRef.controlRefLoader.dropping = false;
+            }
         }
         yield return new WaitForSeconds(dropWait);
         // CubeDamage sets grounded during the wait when a block sits right below; otherwise the

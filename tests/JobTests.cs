@@ -135,6 +135,26 @@ public class PlayTests
         Host.Do("wait 1");
         Assert.Equal(new Vector3(player.x + 1, 1, player.z), loader.goalB.position);
 
+        // Falling home mid-drop leaves the drop running, so add speeds it up.
+        Host.Do("add");
+        block = loader.goalB;
+        Host.Do("left");
+        Host.Do("wait 3");
+        Host.Do("add");
+        Assert.Same(block, loader.goalB);
+        Host.Do("wait 1");
+        Assert.Equal("delete", block.tag);
+
+        // A falling block tapped away ends its drop.
+        Host.Do("add");
+        for (int tap = 0; tap < 4; tap++)
+        {
+            Play.Tap(loader.goalB.position);
+        }
+        Host.Do("wait 1");
+        Assert.Equal("Add Block", loader.Add.text);
+        Assert.False(loader.leftB.interactable);
+
         GameControl.controlRef.blockCount = 0;
         Host.Do("add");
         Assert.False(loader.dropping);

@@ -37,6 +37,41 @@ namespace UnityEngine
         {
             return (Object)MemberwiseClone();
         }
+
+        internal virtual bool Gone()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// As in the engine, a destroyed object equals null.
+        /// </summary>
+        public static bool operator ==(Object x, Object y)
+        {
+            return ReferenceEquals(x, y) || x is null && y.Gone() || y is null && x.Gone();
+        }
+
+        public static bool operator !=(Object x, Object y)
+        {
+            return !(x == y);
+        }
+
+        public override bool Equals(object other)
+        {
+            return base.Equals(other);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
     }
 
     public class GameObject : Object
@@ -46,6 +81,11 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         internal readonly List<Component> components = new List<Component>();
         internal bool destroyed;
+
+        internal override bool Gone()
+        {
+            return destroyed;
+        }
 
         /// <summary>
         /// A new object is part of the open scene; typeof(RectTransform) gives it a RectTransform.
@@ -71,8 +111,15 @@ namespace UnityEngine
             components.Add(component);
         }
 
+        /// <summary>
+        /// Throws once the object is destroyed, as in the engine.
+        /// </summary>
         public T GetComponent<T>()
         {
+            if (destroyed)
+            {
+                throw new MissingReferenceException("The " + name + " object has been destroyed.");
+            }
             return components.OfType<T>().FirstOrDefault();
         }
 
@@ -146,6 +193,11 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+
+        internal override bool Gone()
+        {
+            return gameObject.destroyed;
+        }
 
         public T GetComponent<T>()
         {
