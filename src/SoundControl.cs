@@ -21,6 +21,8 @@ public class SoundControl : MonoBehaviour {
 
     public void fadeIn()
     {
+        // A fade still running the other way is stopped, or the two would hold the volume.
+        StopAllCoroutines();
         StartCoroutine(FadeIn());
     }
 
@@ -45,6 +47,7 @@ public class SoundControl : MonoBehaviour {
 
     public void fadeOut()
     {
+        StopAllCoroutines();
         StartCoroutine(FadeOut());
     }
 

@@ -230,6 +230,11 @@ namespace UnityEngine
         {
             Engine.StartCoroutine(this, routine);
         }
+
+        public void StopAllCoroutines()
+        {
+            Engine.routines.ForEach(r => r.done |= r.owner == this);
+        }
     }
 
     public class WaitForSeconds
