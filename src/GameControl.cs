@@ -100,13 +100,21 @@ public class GameControl : MonoBehaviour {
             FileStream file = File.Open(Application.persistentDataPath + "/Info.txt", FileMode.Open);
             BinaryReader reader = new BinaryReader(file);
             Data data = new Data();
-            data.music = reader.ReadBoolean();
-            data.blockCount = reader.ReadInt32();
-            data.distance = reader.ReadInt32();
+            // A file cut short, as a crash while saving leaves it, keeps the inspector values
+            // and is closed, so the next save can replace it.
+            try
+            {
+                data.music = reader.ReadBoolean();
+                data.blockCount = reader.ReadInt32();
+                data.distance = reader.ReadInt32();
 
-            music = data.music;
-            blockCount = data.blockCount;
-            distance = data.distance;
+                music = data.music;
+                blockCount = data.blockCount;
+                distance = data.distance;
+            }
+            catch (EndOfStreamException)
+            {
+            }
             file.Close();
         }
     }
