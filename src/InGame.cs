@@ -197,7 +197,7 @@ public class InGame : MonoBehaviour {
             {
                 for (float j = -GameControl.controlRef.boardZ; j <= GameControl.controlRef.boardZ; j+= zwidth)
                 {
-                    float rand = Random.Range(0, ywidth);
+                    float rand = Random.Range(0, (int)ywidth);
                     // Makes the height even so the tile, centred at rand/2, rests with its bottom
                     // at zero.
                     if (rand % 2 != 0)

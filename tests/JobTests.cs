@@ -265,7 +265,7 @@ public class PlayTests
     public void TallWaterRisesAndFallsAndTheEnvironmentDrifts()
     {
         InGame game = null;
-        for (int i = 0; i < 30 && (game == null || game.modules == 0); i++)
+        for (int i = 0; i < 30 && (game == null || !game.waterGroup.Any(t => t.localScale.y > 1)); i++)
         {
             Play.Start(true, 4, 100);
             game = Play.Game;
