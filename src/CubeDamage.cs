@@ -23,8 +23,7 @@ public class CubeDamage : MonoBehaviour {
 
     public void Start()
     {
-        Material gangas = Instantiate(toon);  
-        GetComponent<Renderer>().material = gangas;
+        GetComponent<Renderer>().material = Instantiate(toon);
         if (start)
         {
             GetComponent<Renderer>().material.color = new Color(.45f, 1, .45f);
