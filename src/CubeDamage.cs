@@ -116,28 +116,28 @@ public class CubeDamage : MonoBehaviour {
     /// Lowers the block one unit, then stops when it rests on a placed block, or is destroyed if it
     /// lands inside one.
     /// </summary>
-    public void Fall(GameObject[] respawns)
+    public void Fall(GameObject[] blocks)
     {
         cube.position = new Vector3(cube.position.x, cube.position.y-1, cube.position.z);
 
-        foreach(GameObject respawn in respawns)
+        foreach(GameObject block in blocks)
         {
-            Transform spawn = respawn.GetComponent<Transform>();
-            if (spawn.position.x == cube.position.x)
+            Transform resting = block.GetComponent<Transform>();
+            if (resting.position.x == cube.position.x)
             {
-                if (spawn.position.y+1 == cube.position.y)
+                if (resting.position.y+1 == cube.position.y)
                 {
-                    if (spawn.position.z == cube.position.z)
+                    if (resting.position.z == cube.position.z)
                     {
                         fall = false;
                     }
                 }
             }
-            if (spawn.position.x == cube.position.x)
+            if (resting.position.x == cube.position.x)
             {
-                if (spawn.position.y == cube.position.y)
+                if (resting.position.y == cube.position.y)
                 {
-                    if (spawn.position.z == cube.position.z)
+                    if (resting.position.z == cube.position.z)
                     {
                         fall = false;
                         destroyCube();

@@ -138,10 +138,10 @@ public class CubeLoader : MonoBehaviour {
         while (goalB != null && goalB.GetComponent<CubeDamage>().fall)
         {
             yield return new WaitForSeconds(dropWait*.5f);
-            GameObject[] respawns = GameObject.FindGameObjectsWithTag("delete");
+            GameObject[] blocks = GameObject.FindGameObjectsWithTag("delete");
             if (goalB != null)
             {
-                goalB.GetComponent<CubeDamage>().Fall(respawns);
+                goalB.GetComponent<CubeDamage>().Fall(blocks);
             }
             if (drop)
             {

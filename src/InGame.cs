@@ -277,20 +277,20 @@ public class InGame : MonoBehaviour {
         yield return new WaitForSeconds(1);
         // Clears the old board and spare blocks before Progress builds the next level under the
         // cover of the fade.
-        GameObject[] respawns = GameObject.FindGameObjectsWithTag("tmp");
+        GameObject[] levelParts = GameObject.FindGameObjectsWithTag("tmp");
         waterGroup.Clear();
 
-        foreach (GameObject respawn in respawns)
+        foreach (GameObject part in levelParts)
         {
-            Destroy(respawn);
+            Destroy(part);
         }
 
-        GameObject[] respawns2 = GameObject.FindGameObjectsWithTag("delete");
+        GameObject[] blocks = GameObject.FindGameObjectsWithTag("delete");
         waterGroup.Clear();
 
-        foreach (GameObject respawn in respawns2)
+        foreach (GameObject block in blocks)
         {
-            Destroy(respawn);
+            Destroy(block);
         }
         Progress();
         // Cleared only after Progress, so Update cannot trigger a second win while the new level
