@@ -124,25 +124,25 @@ public class InGame : MonoBehaviour {
 				GameObject[] gos = GameObject.FindGameObjectsWithTag ("delete");
 				// The float overload includes both ends, so x can be fractional and seldom matches
 				// an existing block exactly, leaving most spares at height 0.
-				float rand = Random.Range (GameControl.controlRef.distance+1, endDistance);
-				float rand2 = 0;
-                float rand3 = Random.Range(-GameControl.controlRef.boardZ / 2, GameControl.controlRef.boardZ / 2);
+				float blockX = Random.Range (GameControl.controlRef.distance+1, endDistance);
+				float blockY = 0;
+                float blockZ = Random.Range(-GameControl.controlRef.boardZ / 2, GameControl.controlRef.boardZ / 2);
 
                 // Counts blocks already at this x and z so the new one is stacked on top instead
                 // of overlapping.
                 foreach (GameObject go in gos)
                 {
                     Transform t = go.GetComponent<Transform>();
-                    if (t.position.x == rand)
+                    if (t.position.x == blockX)
                     {
-                        if (t.position.z == rand3)
+                        if (t.position.z == blockZ)
                         {
-                            rand2++;
+                            blockY++;
                         }
                     }
                 }
 
-				Transform BuildBlock = (Transform)Instantiate (cube, new Vector3 (rand, rand2, rand3), Quaternion.identity);
+				Transform BuildBlock = (Transform)Instantiate (cube, new Vector3 (blockX, blockY, blockZ), Quaternion.identity);
 				// With worldPositionStays false the position is taken relative to the loader's
 				// transform.
 				BuildBlock.SetParent (GameControl.controlRef.controlRefLoader.transform, false);
