@@ -26,7 +26,7 @@ public class CubeLoader : MonoBehaviour {
 
     public Button rightB;
 
-    public Transform goalB;
+    public Transform addedBlock;
 
     public Text Add;
 
@@ -48,19 +48,19 @@ public class CubeLoader : MonoBehaviour {
         if (GameControl.controlRef.camera.rotation.eulerAngles.y <= 45 && GameControl.controlRef.camera.rotation.eulerAngles.y >= 0 ||
                 GameControl.controlRef.camera.rotation.eulerAngles.y >= 315 && GameControl.controlRef.camera.rotation.eulerAngles.y <= 360)
         {
-            goalB.transform.position = new Vector3(goalB.transform.position.x - 1, goalB.transform.position.y, goalB.transform.position.z);
+            addedBlock.transform.position = new Vector3(addedBlock.transform.position.x - 1, addedBlock.transform.position.y, addedBlock.transform.position.z);
         }
         else if (GameControl.controlRef.camera.rotation.eulerAngles.y < 315 && GameControl.controlRef.camera.rotation.eulerAngles.y >= 225)
         {
-            goalB.transform.position = new Vector3(goalB.transform.position.x, goalB.transform.position.y, goalB.transform.position.z-1);
+            addedBlock.transform.position = new Vector3(addedBlock.transform.position.x, addedBlock.transform.position.y, addedBlock.transform.position.z-1);
         }
         else if (GameControl.controlRef.camera.rotation.eulerAngles.y < 225 && GameControl.controlRef.camera.rotation.eulerAngles.y >= 135)
         {
-            goalB.transform.position = new Vector3(goalB.transform.position.x +1, goalB.transform.position.y, goalB.transform.position.z);
+            addedBlock.transform.position = new Vector3(addedBlock.transform.position.x +1, addedBlock.transform.position.y, addedBlock.transform.position.z);
         }
         else
         {
-            goalB.transform.position = new Vector3(goalB.transform.position.x, goalB.transform.position.y,  goalB.transform.position.z+1);
+            addedBlock.transform.position = new Vector3(addedBlock.transform.position.x, addedBlock.transform.position.y,  addedBlock.transform.position.z+1);
         }
     }
 
@@ -69,19 +69,19 @@ public class CubeLoader : MonoBehaviour {
         if (GameControl.controlRef.camera.rotation.eulerAngles.y <= 45 && GameControl.controlRef.camera.rotation.eulerAngles.y >= 0 ||
                 GameControl.controlRef.camera.rotation.eulerAngles.y >= 315 && GameControl.controlRef.camera.rotation.eulerAngles.y <= 360)
         {
-            goalB.transform.position = new Vector3(goalB.transform.position.x + 1, goalB.transform.position.y, goalB.transform.position.z);
+            addedBlock.transform.position = new Vector3(addedBlock.transform.position.x + 1, addedBlock.transform.position.y, addedBlock.transform.position.z);
         }
         else if (GameControl.controlRef.camera.rotation.eulerAngles.y < 315 && GameControl.controlRef.camera.rotation.eulerAngles.y >= 225)
         {
-            goalB.transform.position = new Vector3(goalB.transform.position.x, goalB.transform.position.y, goalB.transform.position.z +1);
+            addedBlock.transform.position = new Vector3(addedBlock.transform.position.x, addedBlock.transform.position.y, addedBlock.transform.position.z +1);
         }
         else if (GameControl.controlRef.camera.rotation.eulerAngles.y < 225 && GameControl.controlRef.camera.rotation.eulerAngles.y >= 135)
         {
-            goalB.transform.position = new Vector3(goalB.transform.position.x - 1, goalB.transform.position.y, goalB.transform.position.z);
+            addedBlock.transform.position = new Vector3(addedBlock.transform.position.x - 1, addedBlock.transform.position.y, addedBlock.transform.position.z);
         }
         else
         {
-            goalB.transform.position = new Vector3(goalB.transform.position.x, goalB.transform.position.y, goalB.transform.position.z -1 );
+            addedBlock.transform.position = new Vector3(addedBlock.transform.position.x, addedBlock.transform.position.y, addedBlock.transform.position.z -1 );
         }
     }
 
@@ -112,36 +112,36 @@ public class CubeLoader : MonoBehaviour {
         if (GameControl.controlRef.camera.rotation.eulerAngles.y <= 45 && GameControl.controlRef.camera.rotation.eulerAngles.y >=0 ||
                 GameControl.controlRef.camera.rotation.eulerAngles.y >= 315 && GameControl.controlRef.camera.rotation.eulerAngles.y <= 360)
         {
-            goalB = (Transform)Instantiate(cube.transform, new Vector3(ball.position.x + 1, dropHeight, ball.position.z), Quaternion.identity);
+            addedBlock = (Transform)Instantiate(cube.transform, new Vector3(ball.position.x + 1, dropHeight, ball.position.z), Quaternion.identity);
         }
         else if (GameControl.controlRef.camera.rotation.eulerAngles.y < 315 && GameControl.controlRef.camera.rotation.eulerAngles.y >= 225)
         {
-            goalB = (Transform)Instantiate(cube.transform, new Vector3(ball.position.x, dropHeight, ball.position.z+1), Quaternion.identity);
+            addedBlock = (Transform)Instantiate(cube.transform, new Vector3(ball.position.x, dropHeight, ball.position.z+1), Quaternion.identity);
         }
         else if (GameControl.controlRef.camera.rotation.eulerAngles.y < 225 && GameControl.controlRef.camera.rotation.eulerAngles.y >= 135)
         {
-            goalB = (Transform)Instantiate(cube.transform, new Vector3(ball.position.x -1 , dropHeight, ball.position.z), Quaternion.identity);
+            addedBlock = (Transform)Instantiate(cube.transform, new Vector3(ball.position.x -1 , dropHeight, ball.position.z), Quaternion.identity);
         }
         else
         {
-            goalB = (Transform)Instantiate(cube.transform, new Vector3(ball.position.x, dropHeight, ball.position.z - 1), Quaternion.identity);
+            addedBlock = (Transform)Instantiate(cube.transform, new Vector3(ball.position.x, dropHeight, ball.position.z - 1), Quaternion.identity);
         }
-        goalB.SetParent(cubeLoader.transform, false);
+        addedBlock.SetParent(cubeLoader.transform, false);
         // While falling the block is tagged tmp, so Fall never finds it among the delete-tagged
         // resting blocks.
-        goalB.tag = "tmp";
+        addedBlock.tag = "tmp";
         leftB.interactable = true;
         rightB.interactable = true;
-        goalB.GetComponent<CubeDamage>().fall = true;
+        addedBlock.GetComponent<CubeDamage>().fall = true;
         // Each step waits half of dropWait before and after moving, so one unit takes a full
         // dropWait. A block tapped away or landed inside another is gone and ends the drop.
-        while (goalB != null && goalB.GetComponent<CubeDamage>().fall)
+        while (addedBlock != null && addedBlock.GetComponent<CubeDamage>().fall)
         {
             yield return new WaitForSeconds(dropWait*.5f);
             GameObject[] blocks = GameObject.FindGameObjectsWithTag("delete");
-            if (goalB != null)
+            if (addedBlock != null)
             {
-                goalB.GetComponent<CubeDamage>().Fall(blocks);
+                addedBlock.GetComponent<CubeDamage>().Fall(blocks);
             }
             if (drop)
             {
@@ -150,9 +150,9 @@ public class CubeLoader : MonoBehaviour {
             yield return new WaitForSeconds(dropWait*.5f);
         }
         // Once landed it counts as a resting block that later drops stop on.
-        if (goalB != null)
+        if (addedBlock != null)
         {
-            goalB.tag = "delete";
+            addedBlock.tag = "delete";
         }
         leftB.interactable = false;
         rightB.interactable = false;

@@ -229,7 +229,7 @@ public class CubeRoller : MonoBehaviour {
             ball.position = GameControl.controlRef.inGame.home;
             stop = true;
             GameControl.controlRef.distance = (int)ball.transform.position.x;
-            if (GameControl.controlRef.controlRefLoader.goalB == null)
+            if (GameControl.controlRef.controlRefLoader.addedBlock == null)
             {
                 GameControl.controlRef.controlRefLoader.dropping = false;
             }

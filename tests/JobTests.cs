@@ -113,7 +113,7 @@ public class PlayTests
         Vector3 player = game.Player.position;
 
         Host.Do("add");
-        Transform block = loader.goalB;
+        Transform block = loader.addedBlock;
         Assert.Equal(new Vector3(player.x + 1, 10, player.z), block.position);
         Assert.Equal("Drop", loader.Add.text);
         Assert.Equal("Blocks: 3", game.blockCount.text);
@@ -133,15 +133,15 @@ public class PlayTests
         Host.Do("add");
         Host.Do("add");
         Host.Do("wait 1");
-        Assert.Equal(new Vector3(player.x + 1, 1, player.z), loader.goalB.position);
+        Assert.Equal(new Vector3(player.x + 1, 1, player.z), loader.addedBlock.position);
 
         // Falling home mid-drop leaves the drop running, so add speeds it up.
         Host.Do("add");
-        block = loader.goalB;
+        block = loader.addedBlock;
         Host.Do("left");
         Host.Do("wait 3");
         Host.Do("add");
-        Assert.Same(block, loader.goalB);
+        Assert.Same(block, loader.addedBlock);
         Host.Do("wait 1");
         Assert.Equal("delete", block.tag);
 
@@ -149,7 +149,7 @@ public class PlayTests
         Host.Do("add");
         for (int tap = 0; tap < 4; tap++)
         {
-            Play.Tap(loader.goalB.position);
+            Play.Tap(loader.addedBlock.position);
         }
         Host.Do("wait 1");
         Assert.Equal("Add Block", loader.Add.text);
@@ -213,7 +213,7 @@ public class PlayTests
         Host.Do("right");
         Assert.Equal(before + new Vector3(0, 0, 1), game.Player.position);
         Host.Do("add");
-        Assert.Equal(new Vector3(before.x, 10, before.z + 2), GameControl.controlRef.controlRefLoader.goalB.position);
+        Assert.Equal(new Vector3(before.x, 10, before.z + 2), GameControl.controlRef.controlRefLoader.addedBlock.position);
     }
 
     [Fact]
