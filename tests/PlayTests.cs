@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class JobTests
+public class StartTests
 {
     [Fact]
     public void StartLoadsScAfterTheLoadingTurnAndBuildsTheFirstLevel()
